@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace CydeLor.Models
+{
+    /// <summary>
+    /// Notification list response envelope: state, records in data, error messages.
+    /// </summary>
+    public class MyNotoficationModel
+    {
+        public string state { get; set; }
+        public List<MyNotoficationDataModel> data { get; set; }
+        public List<string> error { get; set; }
+    }
+}
