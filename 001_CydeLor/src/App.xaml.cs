@@ -15,7 +15,7 @@ namespace CydeLor
     public partial class App : Application
     {
         public static readonly string GOOGLE_MAP_API_KEY = Device.OS == TargetPlatform.iOS ? "YOUR_GOOGLE_MAPS_API_KEY" : "YOUR_GOOGLE_MAPS_API_KEY";
-        public static readonly string BASE_URL = "https://api.example/";
+        public static readonly string BASE_URL = Environment.GetEnvironmentVariable("CYDELOR_BASE_URL") ?? "https://api.example/";
         /// <summary>
         /// Static initializers run in textual order, so BASE_URL must stay declared above the URLs
         /// built from it.

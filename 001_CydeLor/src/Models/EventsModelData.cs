@@ -1,7 +1,15 @@
 using System;
+using System.Collections.Generic;
 
 namespace CydeLor.Models
 {
+    public class EventsModel
+    {
+        public string state { get; set; }
+        public List<EventsModelData> data { get; set; }
+        public List<string> error { get; set; }
+    }
+
     /// <summary>
     /// Event as shown in the events list; dates and times stay strings as received.
     /// </summary>

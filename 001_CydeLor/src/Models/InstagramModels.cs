@@ -47,4 +47,8 @@ namespace CydeLor.Models
         public InstagramData Data { get; set; }
         public InstagramMeta Meta { get; set; }
     }
+
+    public class Data
+    {
+    }
 }

@@ -11,4 +11,11 @@ namespace CydeLor.Models
         public List<MyNotoficationDataModel> data { get; set; }
         public List<string> error { get; set; }
     }
+
+    public class MyNotoficationDataModel
+    {
+        public string title { get; set; }
+        public string body { get; set; }
+        public string date { get; set; }
+    }
 }

@@ -171,4 +171,15 @@ namespace CydeLor.Models
         public string lat { get; set; }
         public string lng { get; set; }
     }
+
+    public class MyOrderDestination
+    {
+        public string name { get; set; }
+        public string government { get; set; }
+        public string area { get; set; }
+        public string numOfArea { get; set; }
+        public string street { get; set; }
+        public string sub_street { get; set; }
+        public string house_num { get; set; }
+    }
 }

@@ -187,4 +187,8 @@ namespace CydeLor.Models
 
         public List<BusData> bus_back_arr { get; set; }
     }
+
+    public class lineDataModel
+    {
+    }
 }

@@ -11,4 +11,12 @@ namespace CydeLor.Models
         public List<NewsDataModel> data { get; set; }
         public List<string> error { get; set; }
     }
+
+    public class NewsDataModel
+    {
+        public string title { get; set; }
+        public string body { get; set; }
+        public string image { get; set; }
+        public string link { get; set; }
+    }
 }

@@ -22,7 +22,7 @@ namespace CydeLor.Views
             string eventId = Preferences.Get("eventId", "0");
 
             var source = new UrlWebViewSource();
-            source.Url = "https://exhibition.example/system/api/v1/users/calender.php?eventId="+ eventId;
+            source.Url = App.API_url + "calender.php?eventId="+ eventId;
             webView.Source = source;
 
             FramProgress.IsVisible = false;

@@ -1,10 +1,8 @@
 using System;
 using CydeLor.Internet;
 using CydeLor.Models;
-using CydeLor.TouchEvents;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace CydeLor.Views
 {

@@ -1,4 +1,5 @@
 using CydeLor.Helpers;
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -7,6 +8,34 @@ namespace CydeLor.Views
     public partial class HomePage : ContentPage
     {
         private static readonly Color TileColor = new Color(0.10980392247438431, 0.11764705926179886, 0.18431372940540314, 1.0);
+        private ContentPage contentPage;
+        private Label lEventName;
+        private Label lAddress;
+        private CarouselView MainCarouselView;
+        private Frame fAgenda;
+        private Frame fSpeaker;
+        private Frame fOffers;
+        private Frame fExhibitor;
+        private Frame fMyBadge;
+        private Frame fMap;
+        private Image lFacebook;
+        private Image lLinkedIn;
+        private Image lInstagram;
+        private Image lYouTube;
+        private Image lTicktok;
+        private Frame FramProgress;
+        private Label lDataRespode;
+
+        private class MainCarouselItemTemplate
+        {
+            public HomePage root;
+            public object[] parentValues;
+
+            public object LoadDataTemplate()
+            {
+                return root.CreateSliderItemTemplate().CreateContent();
+            }
+        }
 
         private void InitializeComponent()
         {
@@ -153,8 +182,8 @@ namespace CydeLor.Views
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            contentLayout.Children.Add(mainStack);
-            contentLayout.Children.Add(progressFrame);
+            ((ICollection<View>)contentLayout.Children).Add(mainStack);
+            ((ICollection<View>)contentLayout.Children).Add(progressFrame);
 
             var scrollView = new ScrollView
             {
@@ -169,8 +198,8 @@ namespace CydeLor.Views
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
-            rootLayout.Children.Add(backgroundImage);
-            rootLayout.Children.Add(scrollView);
+            ((ICollection<View>)rootLayout.Children).Add(backgroundImage);
+            ((ICollection<View>)rootLayout.Children).Add(scrollView);
 
             var itemTemplateLoader = new MainCarouselItemTemplate { root = this };
             var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);

@@ -1,8 +1,7 @@
 using Plugin.FirebasePushNotification;
 using CydeLor.Helpers;
 using CydeLor.Models;
-using CydeLor.Resx;
-using CydeLor.Service;
+using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -25,7 +24,7 @@ namespace CydeLor.Views
                 };
                 RelativeLayout.SetHeightConstraint(background, Constraint.RelativeToParent(parent => parent.Height * 1d));
                 RelativeLayout.SetWidthConstraint(background, Constraint.RelativeToParent(parent => parent.Width * 1d));
-                itemLayout.Children.Add(background);
+                ((ICollection<View>)itemLayout.Children).Add(background);
 
                 var imageStack = new StackLayout
                 {
@@ -46,7 +45,7 @@ namespace CydeLor.Views
                 };
                 slideImage.SetBinding(Image.SourceProperty, new Binding("image"));
                 imageStack.Children.Add(slideImage);
-                itemLayout.Children.Add(imageStack);
+                ((ICollection<View>)itemLayout.Children).Add(imageStack);
 
                 var sponsorImage = new Image
                 {
@@ -56,7 +55,7 @@ namespace CydeLor.Views
                 };
                 RelativeLayout.SetXConstraint(sponsorImage, Constraint.RelativeToParent(parent => parent.Width * 0.41));
                 sponsorImage.SetBinding(Image.SourceProperty, new Binding("sponsorPackageImage"));
-                itemLayout.Children.Add(sponsorImage);
+                ((ICollection<View>)itemLayout.Children).Add(sponsorImage);
 
                 return itemLayout;
             });

@@ -1,6 +1,4 @@
 using System;
-using CydeLor.Location_Info;
-using CydeLor.Views.Login_and_Register;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

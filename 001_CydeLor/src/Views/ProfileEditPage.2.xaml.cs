@@ -3,20 +3,72 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using CydeLor.Internet;
 using CydeLor.Models;
+using CydeLor.Themes;
 using Newtonsoft.Json;
 using Plugin.FirebasePushNotification;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
+[assembly: XamlResourceId("CydeLor.Views.ProfileEditPage.xaml", "Views/ProfileEditPage.xaml", typeof(CydeLor.Views.ProfileEditPage))]
+
 namespace CydeLor.Views
 {
     public partial class ProfileEditPage : ContentPage
     {
+        private StackLayout stackSignUp;
+        private Image ImgUser;
+        private Image imgTakeImage;
+        private CustomEntry enFName;
+        private CustomEntry enLName;
+        private CustomEntry enEmail;
+        private CustomEntry enMobile;
+        private BorderlessDatePicker pickerBirthDate;
+        private Picker pickerCountry;
+        private Picker pickerCity;
+        private Picker pickerGender;
+        private Picker pickerUserType;
+        private Frame fEduType;
+        private Picker pickerEducationType;
+        private CustomEntry enEducationTypeOther;
+        private Frame fAmericanType;
+        private Picker pickerAmericanType;
+        private CustomEntry enSchool_name;
+        private Frame fGrade;
+        private Picker pickerYourGrade;
+        private Frame frameLookingFor;
+        private Picker pickerLookingFor;
+        private StackLayout stackStudyingAbroad;
+        private Switch studyingAbroadSwitch;
+        private Frame frameEgpRange;
+        private Picker pickerRangeEGP;
+        private Frame frameUsdRange;
+        private Picker pickerRangeUSD;
+        private Frame frameDestination;
+        private Picker pickerDesiredDestination;
+        private Frame frameStudyFiled;
+        private Picker pickerStudyFiled;
+        private Label lbError;
+        private Label lbDeleteAccount;
+        private Button btnSave;
+        private Frame FramProgress;
+
+        private void InitializeComponent()
+        {
+            __InitComponentRuntime();
+        }
+
         private async void BtnSave_Clicked(object sender, EventArgs e)
         {
             FramProgress.IsVisible = true;
             validation();
+            if (!errorStr.Equals(""))
+            {
+                lbError.Text = errorStr;
+                errorStr = "";
+                FramProgress.IsVisible = false;
+                return;
+            }
             App.FirebaseToken = await CrossFirebasePushNotification.Current.GetTokenAsync();
             var StudyFiled = pickerStudyFiled.SelectedIndex >= 0 ? studyFieldList[pickerStudyFiled.SelectedIndex] : "";
             var educationType = pickerEducationType.SelectedIndex >= 0 ? educationTypeList[pickerEducationType.SelectedIndex] : "";

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace CydeLor.Themes
+{
+    public class BorderlessDatePicker : DatePicker
+    {
+    }
+}
