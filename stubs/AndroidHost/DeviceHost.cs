@@ -50,7 +50,7 @@ namespace AndroidHost
             Subscribe<AlertArguments>("Xamarin.SendAlert");
             Subscribe<PromptArguments>("Xamarin.SendPrompt");
             Subscribe<ActionSheetArguments>("Xamarin.ShowActionSheet");
-            Step(() =>
+            Invoke(() =>
             {
                 App = new App();
                 App.SendStart();
@@ -62,7 +62,7 @@ namespace AndroidHost
         /// </summary>
         public void Command(string line)
         {
-            Step(() => Execute(line.Trim()));
+            Invoke(() => Execute(line.Trim()));
         }
 
         public void Run(TextReader input)
@@ -89,7 +89,11 @@ namespace AndroidHost
             MessagingCenter.Subscribe<Page, TArguments>(Subscriber, message, (page, arguments) => _dialogs.Add(arguments));
         }
 
-        private void Step(Action action)
+        /// <summary>
+        /// Runs the action on the main thread, as the platform runs its own work, waits until the
+        /// app is idle (or waits on a dialog) and prints the screen.
+        /// </summary>
+        public void Invoke(Action action)
         {
             _loop.Post(_ => action(), null);
             _loop.RunUntil(() => _loop.Operations <= _dialogs.Count, ShowPages);
