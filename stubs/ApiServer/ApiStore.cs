@@ -60,7 +60,7 @@ namespace ApiServer
     {
         private readonly Random _random = new Random();
 
-        public int AppVersionNum { get; private set; }
+        public int AppVersionNum { get; set; }
         public JsonObject About { get; private set; }
         public List<JsonObject> Notifications { get; private set; }
         public List<JsonObject> Events { get; private set; }

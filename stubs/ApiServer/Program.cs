@@ -4,6 +4,7 @@
 // data, error) with HTTP 200, even when they fail. No mail leaves this machine: each one is printed
 // as "mail to EMAIL: code NNNNNN" and kept in the store's Outbox.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -223,7 +224,7 @@ namespace ApiServer
                         {
                             ["title"] = (string)ev["name"],
                             ["body"] = "You are registered. Show your badge at the entrance.",
-                            ["date"] = DateTime.Now.ToString("yyyy-MM-dd")
+                            ["date"] = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)
                         });
                     }
                     return Success(new[] { user });
@@ -335,7 +336,7 @@ namespace ApiServer
 
         private static string Date(string value)
         {
-            return DateTime.TryParse(value, out DateTime date) ? date.ToString("yyyy-MM-dd") : value;
+            return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date) ? date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : value;
         }
 
         private static string Message(HttpRequest request, string english, string arabic)
