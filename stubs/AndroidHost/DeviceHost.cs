@@ -158,7 +158,13 @@ namespace AndroidHost
                     Tap(view);
                     break;
                 case "type":
-                    ((InputView)view).Text = argument;
+                    // As on a keyboard: the field is cleared, then the text typed a key at a time.
+                    var input = (InputView)view;
+                    input.Text = "";
+                    foreach (char key in argument)
+                    {
+                        input.Text += key;
+                    }
                     break;
                 case "pick":
                     ((Picker)view).SelectedIndex = int.Parse(argument);

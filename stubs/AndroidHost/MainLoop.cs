@@ -106,7 +106,11 @@ namespace AndroidHost
                 while (true)
                 {
                     bool changed = false;
-                    if (RunDueTimer() || _work.TryTake(out Action work) && Execute(work) || Execute(() => changed = settle()) && changed)
+                    if (RunDueTimer())
+                    {
+                        continue;
+                    }
+                    if (_work.TryTake(out Action work) && Execute(work) || Execute(() => changed = settle()) && changed)
                     {
                         lastWork = DateTime.UtcNow;
                         continue;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using AndroidHost;
@@ -37,6 +38,9 @@ namespace CydeLor.Tests
             Environment.SetEnvironmentVariable("CYDELOR_OFFLINE", null);
             Environment.SetEnvironmentVariable("CYDELOR_PHOTO", null);
             System.Console.SetOut(ConsoleText);
+            var visitor = Server.FindUser("1");
+            visitor.events = new List<string> { "1" };
+            visitor.notifications.Clear();
         }
 
         public void Dispose()

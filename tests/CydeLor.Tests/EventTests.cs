@@ -27,7 +27,6 @@ namespace CydeLor.Tests
             Assert.Contains("label lEventName: Education Fair Alexandria", screen);
             Assert.Contains("2", Server.FindUser("1").events);
             Assert.Equal("2", Preferences.Get("eventId", ""));
-            Server.FindUser("1").events.Remove("2");
         }
 
         [Fact]

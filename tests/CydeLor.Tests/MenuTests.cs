@@ -60,8 +60,6 @@ namespace CydeLor.Tests
             Do("item listView 1", "yes");
 
             string screen = Do("tap btnNotifications");
-            Server.FindUser("1").events.Remove("2");
-            Server.FindUser("1").notifications.Clear();
 
             Assert.Contains("0. " + DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + " / Education Fair Alexandria / You are registered.", screen);
             Assert.Contains("1. 2026-12-01 / Welcome / Register at an event to get your badge.", screen);
