@@ -83,12 +83,6 @@ namespace AndroidHost
             }
         }
 
-        private void Subscribe<TArguments>(string message)
-        {
-            MessagingCenter.Unsubscribe<Page, TArguments>(Subscriber, message);
-            MessagingCenter.Subscribe<Page, TArguments>(Subscriber, message, (page, arguments) => _dialogs.Add(arguments));
-        }
-
         /// <summary>
         /// Runs the action on the main thread, as the platform runs its own work, waits until the
         /// app is idle (or waits on a dialog) and prints the screen.
@@ -99,6 +93,12 @@ namespace AndroidHost
             _loop.RunUntil(() => _loop.Operations <= _dialogs.Count, ShowPages);
             Screen = ScreenText.Describe(_shown, _dialogs.FirstOrDefault());
             _output.Write(Screen);
+        }
+
+        private void Subscribe<TArguments>(string message)
+        {
+            MessagingCenter.Unsubscribe<Page, TArguments>(Subscriber, message);
+            MessagingCenter.Subscribe<Page, TArguments>(Subscriber, message, (page, arguments) => _dialogs.Add(arguments));
         }
 
         /// <summary>
@@ -140,6 +140,10 @@ namespace AndroidHost
             }
             string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
             string command = words.FirstOrDefault() ?? "";
+            if (command == "")
+            {
+                return;
+            }
             if (command == "back")
             {
                 Application.Current.MainPage.SendBackButtonPressed();
@@ -149,7 +153,7 @@ namespace AndroidHost
             string argument = words.Length > 2 ? words[2] : "";
             if (view == null)
             {
-                _output.WriteLine(command == "" ? "" : words.Length > 1 ? "no view named " + words[1] : "unknown command: " + line);
+                _output.WriteLine(words.Length > 1 ? "no view named " + words[1] : "unknown command: " + line);
                 return;
             }
             switch (command)

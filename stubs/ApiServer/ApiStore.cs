@@ -92,6 +92,14 @@ namespace ApiServer
             return Users.FirstOrDefault(u => string.Equals(u.email, email?.Trim(), StringComparison.OrdinalIgnoreCase));
         }
 
+        /// <summary>
+        /// The app's login field takes the e-mail, the mobile number or the badge code.
+        /// </summary>
+        public User FindByLogin(string key)
+        {
+            return FindByEmail(key) ?? Users.FirstOrDefault(u => key != "" && (u.mobile == key || u.code == key));
+        }
+
         public JsonObject FindEvent(string id)
         {
             return Events.FirstOrDefault(e => (string)e["id"] == id);

@@ -47,8 +47,7 @@ namespace ApiServer
             {
                 lock (store)
                 {
-                    string key = Text(body, "user_mobile_email_code");
-                    var user = store.FindByEmail(key) ?? store.Users.FirstOrDefault(u => key != "" && (u.mobile == key || u.code == key));
+                    var user = store.FindByLogin(Text(body, "user_mobile_email_code"));
                     if (user == null)
                     {
                         return Fail(request, "This e-mail is not registered", "هذا البريد غير مسجل");
@@ -62,8 +61,7 @@ namespace ApiServer
             {
                 lock (store)
                 {
-                    string key = Text(body, "user_mobile_email_code");
-                    var user = store.FindByEmail(key) ?? store.Users.FirstOrDefault(u => key != "" && (u.mobile == key || u.code == key));
+                    var user = store.FindByLogin(Text(body, "user_mobile_email_code"));
                     if (user == null || user.lastCode == "" || user.lastCode != Text(body, "code"))
                     {
                         return Fail(request, "The code is wrong", "الكود غير صحيح");
