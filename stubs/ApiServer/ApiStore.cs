@@ -68,6 +68,8 @@ namespace ApiServer
         public List<Rating> Ratings { get; } = new List<Rating>();
         public List<Mail> Outbox { get; } = new List<Mail>();
         public Dictionary<string, byte[]> Uploads { get; } = new Dictionary<string, byte[]>();
+        public Dictionary<string, string> SignUpCodes { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        public HashSet<string> ConfirmedEmails { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public static ApiStore Load(string path)
         {

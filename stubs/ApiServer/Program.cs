@@ -61,7 +61,15 @@ namespace ApiServer
             {
                 lock (store)
                 {
-                    var user = store.FindByLogin(Text(body, "user_mobile_email_code"));
+                    string login = Text(body, "user_mobile_email_code").Trim();
+                    var user = store.FindByLogin(login);
+                    // An e-mail that is signing up: its code confirms it for register_new.php.
+                    if (user == null && store.SignUpCodes.TryGetValue(login, out string code) && code == Text(body, "code"))
+                    {
+                        store.SignUpCodes.Remove(login);
+                        store.ConfirmedEmails.Add(login);
+                        return Success(new object[0]);
+                    }
                     if (user == null || user.lastCode == "" || user.lastCode != Text(body, "code"))
                     {
                         return Fail(request, "The code is wrong", "الكود غير صحيح");
@@ -80,7 +88,8 @@ namespace ApiServer
                     {
                         return Results.Json(new { state = "fail", checkCode = false, data = "", error = new[] { Message(request, "This e-mail is already registered", "هذا البريد مسجل بالفعل") } });
                     }
-                    return Results.Json(new { state = "success", checkCode = true, data = store.SendMail(Text(body, "email")), error = new string[0] });
+                    store.SignUpCodes[Text(body, "email").Trim()] = store.SendMail(Text(body, "email"));
+                    return Results.Json(new { state = "success", checkCode = true, data = "", error = new string[0] });
                 }
             });
 
@@ -91,6 +100,10 @@ namespace ApiServer
                     if (Text(body, "email") == "" || store.FindByEmail(Text(body, "email")) != null)
                     {
                         return Fail(request, "This e-mail is already registered", "هذا البريد مسجل بالفعل");
+                    }
+                    if (!store.ConfirmedEmails.Remove(Text(body, "email").Trim()))
+                    {
+                        return Fail(request, "The code sent to this e-mail is not confirmed", "لم يتم تأكيد الكود المرسل إلى هذا البريد");
                     }
                     var user = new User
                     {
@@ -281,7 +294,7 @@ namespace ApiServer
                         return Fail(request, "This e-mail is not registered", "هذا البريد غير مسجل");
                     }
                     user.lastCode = store.SendMail(user.email);
-                    return Success(new[] { new { code = user.lastCode } });
+                    return Success(new object[0]);
                 }
             });
 

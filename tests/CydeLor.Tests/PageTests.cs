@@ -1,5 +1,7 @@
+using CydeLor.Internet;
 using CydeLor.Views;
 using CydeLor.Views.IntroScreen;
+using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
@@ -79,6 +81,8 @@ namespace CydeLor.Tests
             Assert.Contains("label lbError: This e-mail is not registered", Do("type enMobile nobody@example.com", "tap btnSendMobile"));
             string screen = Do("type enMobile sara@example.com", "tap btnSendMobile");
             Assert.DoesNotContain("enMobile", screen);
+            var answer = new RestClient().PostAsync<JObject>(ApiUrl + "sendVerificationCodeChangePasswordToEmail.php", new { email = "sara@example.com" }, false).Result;
+            Assert.DoesNotContain(LastMailTo("sara@example.com"), answer.ToString());
             Assert.Contains("label lbErrorCode: Enter the full code", Do("type enCode 12", "tap btnConfirmCode"));
             Assert.Contains("label lbErrorCode: The confirmation code is wrong", Do("type enCode " + (LastMailTo("sara@example.com") == "000000" ? "111111" : "000000"), "tap btnConfirmCode"));
 

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using CydeLor.Internet;
+using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -20,6 +22,8 @@ namespace CydeLor.Tests
         [Fact]
         public void Sign_up_checks_the_email_then_registers_the_visitor_after_the_code()
         {
+            var check = new RestClient().PostAsync<JObject>(ApiUrl + "register_ckeck_email.php", new { email = _email }, false).Result;
+            Assert.DoesNotContain(LastMailTo(_email), check.ToString());
             OpenSignUp();
             Do("type enFName Omar", "type enLName Hassan", "type enEmail " + _email, "type enMobile 01011112222",
                 "date pickerBirthDate 2007-05-01", "pick pickerGender 0", "pick pickerCountry 0", "pick pickerCity 2",
@@ -63,6 +67,7 @@ namespace CydeLor.Tests
             string screen = Do(LastMailTo(_email) == "000000" ? "111111" : "000000");
             Assert.Contains("** alert: OTP code: OTP Code invalid", screen);
             Assert.Contains("** prompt", Do(""));
+            Assert.DoesNotContain("** ", Do(""));
             Assert.Null(Server.FindByEmail(_email));
         }
 

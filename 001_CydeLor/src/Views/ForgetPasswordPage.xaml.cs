@@ -14,7 +14,6 @@ namespace CydeLor.Views
         private string errorStr = "";
 
         private int enCodeSize;
-        private string verificationCodeSended;
 
         public ForgetPasswordPage()
         {
@@ -107,7 +106,6 @@ namespace CydeLor.Views
                 }
                 else
                 {
-                    verificationCodeSended = result.data[0].code;
                     stackVerificationCode.IsVisible = true;
                     enMobile.IsVisible = false;
                     btnSendMobile.IsVisible = false;
@@ -183,7 +181,8 @@ namespace CydeLor.Views
                 {
                     lbErrorCode.Text = "";
                  
-                    if (!enCode.Text.ToString().Replace(" ", "").Equals(verificationCodeSended))
+                    var result = await _restClient.PostAsync<LoginModel>(App.API_url + "verification_code.php", new { user_mobile_email_code = enMobile.Text, code = enCode.Text.ToString().Replace(" ", "") }, false);
+                    if (!result.state.Equals("success"))
                     {
                         
                         lbErrorCode.Text = AppResources.confirmationCodeError + "";

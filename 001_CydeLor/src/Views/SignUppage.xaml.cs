@@ -310,7 +310,7 @@ namespace CydeLor.Views
 
                             string result = await DisplayPromptAsync("OTP code send to email (" + enEmail.Text + ")", "OTP 6 digit", "Send", "Cancel", "XXXXXX", 6, Keyboard.Numeric);
 
-                            checkCode(result, response.data);
+                            checkCode(result);
 
                         }
                         else
@@ -331,9 +331,14 @@ namespace CydeLor.Views
             }
 
         }
-        private async void checkCode(string resultCode, string response)
+        private async void checkCode(string resultCode)
         {
-            if (!String.IsNullOrEmpty(resultCode) && resultCode.Equals(response))
+            if (resultCode == null)
+            {
+                return;
+            }
+            var verification = await _restClient.PostAsync<LoginModel>(App.API_url + "verification_code.php", new { user_mobile_email_code = enEmail.Text, code = resultCode }, false);
+            if (verification.state.Equals("success"))
             {
                 register_new();
 
@@ -343,7 +348,7 @@ namespace CydeLor.Views
             {
                 await DisplayAlert("OTP code", "OTP Code invalid", "OK");
                 resultCode = await DisplayPromptAsync("OTP code send to email (" + enEmail.Text + ")", "OTP 6 digit", "Send", "Cancel", "XXXXXX", 6, Keyboard.Numeric);
-                checkCode(resultCode, response);
+                checkCode(resultCode);
             }
         }
         private async void register_new()
