@@ -191,6 +191,20 @@ namespace ApiServer
                 }
             });
 
+            app.MapPost(Api + "delete_account.php", (JsonObject body, HttpRequest request) =>
+            {
+                lock (store)
+                {
+                    var user = store.FindUser(Text(body, "id"));
+                    if (user == null)
+                    {
+                        return Fail(request, "Unknown user", "مستخدم غير معروف");
+                    }
+                    store.Users.Remove(user);
+                    return Success(new object[0]);
+                }
+            });
+
             app.MapGet(Api + "uploads/{file}", (string file) =>
             {
                 lock (store)

@@ -130,9 +130,11 @@ namespace CydeLor.Tests
         }
 
         [Fact]
-        public void Deleting_the_account_signs_out_to_login()
+        public void Deleting_the_account_deletes_it_and_signs_out_to_login()
         {
             OpenEventHome();
+            Server.Users.Add(new ApiServer.User { id = "98", email = "leaving@example.com", f_name = "Leaving" });
+            Preferences.Set("id", "98");
             Do("tap img_edit");
 
             string screen = Do("tap lbDeleteAccount");
@@ -141,6 +143,7 @@ namespace CydeLor.Tests
 
             Assert.StartsWith("== LoginPage", screen);
             Assert.Equal("", Preferences.Get("id", null));
+            Assert.Null(Server.FindUser("98"));
         }
 
         [Fact]

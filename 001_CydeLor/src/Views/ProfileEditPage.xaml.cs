@@ -360,6 +360,13 @@ namespace CydeLor.Views
             if (isDelete)
             {
                 FramProgress.IsVisible = true;
+                var response = await _restClient.PostAsync<LoginModel>(App.API_url + "delete_account.php", new { id = Preferences.Get("id", "") }, false);
+                FramProgress.IsVisible = false;
+                if (!response.state.Equals("success"))
+                {
+                    lbError.Text = response.error[0];
+                    return;
+                }
                 Preferences.Set("id", "");
                 Application.Current.MainPage = new Xamarin.Forms.NavigationPage(new LoginPage());
             }
