@@ -49,6 +49,7 @@ namespace ApiServer
     public class Rating
     {
         public string UserId { get; set; }
+        public string OrderId { get; set; }
         public int Rate { get; set; }
         public string Comment { get; set; }
     }

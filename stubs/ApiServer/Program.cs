@@ -293,7 +293,7 @@ namespace ApiServer
                     {
                         return Fail(request, "Choose a rating and write a comment", "اختر التقييم واكتب تعليقك");
                     }
-                    store.Ratings.Add(new Rating { UserId = Text(body, "user_id"), Rate = rate, Comment = Text(body, "comment") });
+                    store.Ratings.Add(new Rating { UserId = Text(body, "user_id"), OrderId = Text(body, "order_id"), Rate = rate, Comment = Text(body, "comment") });
                     return Success(new object[0]);
                 }
             });

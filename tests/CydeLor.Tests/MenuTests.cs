@@ -161,7 +161,7 @@ namespace CydeLor.Tests
 
             Assert.StartsWith("== HomePage", screen);
             var rating = Server.Ratings.Last();
-            Assert.Equal(new[] { "1", "4", "Great fair" }, new[] { rating.UserId, rating.Rate.ToString(), rating.Comment });
+            Assert.Equal(new[] { "1", "4", "Great fair", "0" }, new[] { rating.UserId, rating.Rate.ToString(), rating.Comment, rating.OrderId });
         }
 
         [Fact]

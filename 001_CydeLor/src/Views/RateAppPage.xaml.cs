@@ -47,6 +47,7 @@ namespace CydeLor.Views
                 {
 
                     user_id = Preferences.Get("id", ""),
+                    order_id = this.order_id,
                     rate = this.numRate,
                     comment = edText.Text,
                 }, false);
