@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using CydeLor.Views;
 using Xamarin.Essentials;
 using Xunit;
 
@@ -10,6 +11,21 @@ namespace CydeLor.Tests
 {
     public class MenuTests : AppTest
     {
+        /// <summary>
+        /// A file that hands back at most two bytes a read, as a content stream may.
+        /// </summary>
+        private class PiecewiseFile : FileStream
+        {
+            public PiecewiseFile(string path) : base(path, FileMode.Open, FileAccess.Read)
+            {
+            }
+
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                return base.Read(buffer, offset, Math.Min(count, 2));
+            }
+        }
+
         [Fact]
         public void The_menu_opens_each_of_its_pages()
         {
@@ -82,6 +98,10 @@ namespace CydeLor.Tests
             Assert.Contains("picker pickerEducationType (Education type): [American diploma] |", screen);
             Assert.Contains("picker pickerDesiredDestination (Desired destination): Egypt", screen);
             Assert.Contains("| [Germany] |", screen);
+            using (var pieces = new PiecewiseFile(photo))
+            {
+                Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 }, ((ProfileEditPage)Device.TopPage).ToArray(pieces));
+            }
 
             screen = Do("type enMobile 01055556666", "pick pickerCountry 3", "pick pickerCity 1", "tap imgTakeImage", "tap btnSave");
             try

@@ -136,7 +136,11 @@ namespace CydeLor.Views
                 s.Seek(0, System.IO.SeekOrigin.Begin);
 
             byte[] result = new byte[s.Length];
-            s.Read(result, 0, result.Length);
+            int read = 0, count;
+            while (read < result.Length && (count = s.Read(result, read, result.Length - read)) > 0)
+            {
+                read += count;
+            }
             if (s.CanSeek)
                 s.Seek(pos, System.IO.SeekOrigin.Begin);
             return result;
