@@ -103,7 +103,8 @@ namespace AndroidHost
 
         /// <summary>
         /// Enables the pages now on screen as a platform does, and sends Appearing and
-        /// Disappearing where the page on top changed. True when something changed.
+        /// Disappearing where the page on top changed; a web view on a page that appears reports
+        /// its page loaded. True when something changed.
         /// </summary>
         private bool ShowPages()
         {
@@ -127,6 +128,10 @@ namespace AndroidHost
             _shown = chain;
             hidden.ForEach(page => page.SendDisappearing());
             appearing.ForEach(page => page.SendAppearing());
+            foreach (var web in appearing.OfType<ContentPage>().SelectMany(ScreenText.Visible).OfType<WebView>())
+            {
+                ((IWebViewController)web).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, web.Source, (web.Source as UrlWebViewSource)?.Url, WebNavigationResult.Success));
+            }
             return true;
         }
 

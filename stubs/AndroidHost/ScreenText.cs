@@ -51,7 +51,7 @@ namespace AndroidHost
             return pages.Where(p => p != null).SelectMany(Visible).OfType<View>().FirstOrDefault(v => v.StyleId == name);
         }
 
-        private static IEnumerable<Element> Visible(Element element)
+        internal static IEnumerable<Element> Visible(Element element)
         {
             if (element is VisualElement visual && !visual.IsVisible)
             {

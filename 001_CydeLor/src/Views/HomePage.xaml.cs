@@ -214,6 +214,15 @@ namespace CydeLor.Views
                     {
                         Device.StartTimer(TimeSpan.FromSeconds(5), () =>
                         {
+                            Element root = this;
+                            while (root.Parent != null)
+                            {
+                                root = root.Parent;
+                            }
+                            if (!(root is Application))
+                            {
+                                return false;
+                            }
                             MainCarouselView.Position = (MainCarouselView.Position + 1) % response.data.Count;
                             return true;
                         });

@@ -375,9 +375,9 @@ namespace CydeLor.Views
         {
             var result = await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Storage);
 
-            if (!CrossMedia.Current.IsPickPhotoSupported || !CrossMedia.Current.IsTakePhotoSupported)
+            if (!CrossMedia.Current.IsPickPhotoSupported)
             {
-                await this.DisplayAlert("Photos Not Supported", ":( Permission not granted to photos.", "OK");
+                await this.DisplayAlert("Photos Not Supported", ":( Picking photos is not supported on this device.", "OK");
                 return;
             }
 
@@ -432,7 +432,10 @@ namespace CydeLor.Views
                 {
                     return file.GetStream();
                 });
-                imgUploadStr = System.Convert.ToBase64String(ToArray(file.GetStream()));
+                using (var stream = file.GetStream())
+                {
+                    imgUploadStr = System.Convert.ToBase64String(ToArray(stream));
+                }
                 if (!string.IsNullOrWhiteSpace(imgUploadStr))
                 {
                     ImgUser.IsVisible = true;

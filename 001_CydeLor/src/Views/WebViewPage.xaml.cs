@@ -15,7 +15,7 @@ namespace CydeLor.Views
             {
                 Url = url
             };
-            FramProgress.IsVisible = false;
+            webView.Navigated += (sender, e) => FramProgress.IsVisible = false;
             Padding = new Thickness(10, Device.OnPlatform(20, 0, 0), 10, 5);
         }
 
