@@ -41,6 +41,11 @@ namespace CydeLor.Views
                 lbError.Text = AppResources.your_comment;
                 FramProgress.IsVisible = false;
             }
+            else if (numRate == 0)
+            {
+                lbError.Text = "ادخل بيانت   بشكل صحيح";
+                FramProgress.IsVisible = false;
+            }
             else
             {
                 var login = await _restClient.PostAsync<LoginModel>(App.API_url + "/rateApp.php", new
