@@ -7,7 +7,6 @@ namespace CydeLor.Views
 {
     public partial class HomePage : ContentPage
     {
-        private static readonly Color TileColor = new Color(0.10980392247438431, 0.11764705926179886, 0.18431372940540314, 1.0);
         private ContentPage contentPage;
         private Label lEventName;
         private Label lAddress;
@@ -25,17 +24,6 @@ namespace CydeLor.Views
         private Image lTicktok;
         private Frame FramProgress;
         private Label lDataRespode;
-
-        private class MainCarouselItemTemplate
-        {
-            public HomePage root;
-            public object[] parentValues;
-
-            public object LoadDataTemplate()
-            {
-                return root.CreateSliderItemTemplate().CreateContent();
-            }
-        }
 
         private void InitializeComponent()
         {
@@ -157,7 +145,7 @@ namespace CydeLor.Views
                 FontFamily = "tajawal_bold",
                 FontSize = 16,
                 Text = Translate("please_wait"),
-                TextColor = new Color(1.0, 1.0, 1.0, 1.0)
+                TextColor = Color.White
             };
 
             var progressStack = new StackLayout
@@ -169,7 +157,7 @@ namespace CydeLor.Views
 
             var progressFrame = new Frame
             {
-                BackgroundColor = new Color(0.0, 0.0, 0.0, 1.0),
+                BackgroundColor = Color.Black,
                 IsVisible = false,
                 Opacity = 0.5,
                 Content = progressStack
@@ -201,10 +189,7 @@ namespace CydeLor.Views
             ((ICollection<View>)rootLayout.Children).Add(backgroundImage);
             ((ICollection<View>)rootLayout.Children).Add(scrollView);
 
-            var itemTemplateLoader = new MainCarouselItemTemplate { root = this };
-            var itemTemplate = new DataTemplate(itemTemplateLoader.LoadDataTemplate);
-            itemTemplateLoader.parentValues = new object[] { itemTemplate, carouselView, mainStack, contentLayout, scrollView, rootLayout, this };
-            carouselView.ItemTemplate = itemTemplate;
+            carouselView.ItemTemplate = CreateSliderItemTemplate();
 
             var nameScope = NameScope.GetNameScope(this) ?? new NameScope();
             NameScope.SetNameScope(this, nameScope);
@@ -245,7 +230,7 @@ namespace CydeLor.Views
             lDataRespode = pleaseWaitLabel;
 
             Title = "";
-            BackgroundColor = new Color(1.0, 1.0, 1.0, 1.0);
+            BackgroundColor = Color.White;
             FlowDirection = FlowDirection.RightToLeft;
             IconImageSource = "home.png";
             Content = rootLayout;
@@ -279,7 +264,7 @@ namespace CydeLor.Views
             {
                 Margin = new Thickness(3),
                 Padding = new Thickness(0),
-                BackgroundColor = TileColor,
+                BackgroundColor = (Color)FindResource("PrimaryColorDark"),
                 CornerRadius = 10f,
                 WidthRequest = 100,
                 Content = new StackLayout

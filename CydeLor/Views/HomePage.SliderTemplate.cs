@@ -22,24 +22,24 @@ namespace CydeLor.Views
                     Source = ImageSource.FromFile("slider_bg.png"),
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                RelativeLayout.SetHeightConstraint(background, Constraint.RelativeToParent(parent => parent.Height * 1d));
-                RelativeLayout.SetWidthConstraint(background, Constraint.RelativeToParent(parent => parent.Width * 1d));
+                RelativeLayout.SetHeightConstraint(background, Constraint.RelativeToParent(parent => parent.Height));
+                RelativeLayout.SetWidthConstraint(background, Constraint.RelativeToParent(parent => parent.Width));
                 ((ICollection<View>)itemLayout.Children).Add(background);
 
                 var imageStack = new StackLayout
                 {
-                    Margin = new Thickness(10d),
-                    Padding = new Thickness(25d),
+                    Margin = new Thickness(10),
+                    Padding = new Thickness(25),
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     Orientation = StackOrientation.Vertical,
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
-                RelativeLayout.SetWidthConstraint(imageStack, Constraint.RelativeToParent(parent => parent.Width * 1d));
+                RelativeLayout.SetWidthConstraint(imageStack, Constraint.RelativeToParent(parent => parent.Width));
 
                 var slideImage = new Image
                 {
-                    Margin = new Thickness(0d, 45d, 0d, 0d),
-                    HeightRequest = 100d,
+                    Margin = new Thickness(0, 45, 0, 0),
+                    HeightRequest = 100,
                     HorizontalOptions = LayoutOptions.FillAndExpand,
                     VerticalOptions = LayoutOptions.FillAndExpand
                 };
@@ -49,9 +49,9 @@ namespace CydeLor.Views
 
                 var sponsorImage = new Image
                 {
-                    Margin = new Thickness(0d, 10d, 0d, 0d),
-                    HeightRequest = 70d,
-                    WidthRequest = 70d
+                    Margin = new Thickness(0, 10, 0, 0),
+                    HeightRequest = 70,
+                    WidthRequest = 70
                 };
                 RelativeLayout.SetXConstraint(sponsorImage, Constraint.RelativeToParent(parent => parent.Width * 0.41));
                 sponsorImage.SetBinding(Image.SourceProperty, new Binding("sponsorPackageImage"));

@@ -18,7 +18,7 @@ namespace CydeLor.Views {
 			this._restClient = new CydeLor.Internet.RestClient();
 			// InitializeComponent must run before getData, which sets FramProgress and listView.
 			this.InitializeComponent();
-			this.FlowDirection = App.RTL ? global::Xamarin.Forms.FlowDirection.RightToLeft : global::Xamarin.Forms.FlowDirection.LeftToRight; ;
+			this.FlowDirection = App.RTL ? global::Xamarin.Forms.FlowDirection.RightToLeft : global::Xamarin.Forms.FlowDirection.LeftToRight;
 			if (Xamarin.Essentials.Connectivity.NetworkAccess == Xamarin.Essentials.NetworkAccess.Internet)
 			{
 				// Not awaited: the constructor returns while the request runs, and the overlay
